@@ -5,6 +5,11 @@ using System.Data;
 using System.Xml;
 namespace Eplan.QuariLio.PelveDor
 {
+    /// <summary>
+    /// Raised by a PopupTableMenu after it changed its grid's rows; the argument is that menu.
+    /// </summary>
+    public delegate void RowCountChangedEvenHandle(PopupTableMenu sender);
+
     public partial class PopupTableMenu
     {
         /// <summary>
