@@ -198,7 +198,7 @@ namespace Eplan.QuariLio.PelveDor
                             }
                         }
                     }
-                    if (l_Select_count >= cells.Length && l_Select_count % cells.Length == 0)
+                    else if (l_Select_count >= cells.Length && l_Select_count % cells.Length == 0)
                     {
                         for (Row = 0; Row <= l_Select_count; Row += cells.Length)
                         {

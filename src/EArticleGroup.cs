@@ -92,7 +92,7 @@ namespace Eplan.QuariLio.PelveDor
 
         public int CompareTo(EArticleGroup e)
         {
-            return 0;
+            return string.Compare(this.KeyName, e.KeyName);
         }
     }
 

@@ -80,18 +80,12 @@ namespace Eplan.QuariLio.PelveDor
             get { return Convert.ToString(_EM_Variant[0, 0]); }
         }
 
-        /// <summary>
-        /// Shares cell [0,2] with CommonAttributes2, so setting either one changes both.
-        /// </summary>
         public string Variant
         {
             set { _EM_Variant[0, 2] = value; }
             get { return Convert.ToString(_EM_Variant[0, 2]); }
         }
 
-        /// <summary>
-        /// Shares cell [0,3] with CommonAttributes3, so setting either one changes both.
-        /// </summary>
         public string Type
         {
             set { _EM_Variant[0, 3] = value; }
@@ -112,20 +106,20 @@ namespace Eplan.QuariLio.PelveDor
 
         public string CommonAttributes2
         {
-            set { _EM_Variant[0, 2] = value; }
-            get { return Convert.ToString(_EM_Variant[0, 2]); }
+            set { _EM_Variant[0, 5] = value; }
+            get { return Convert.ToString(_EM_Variant[0, 5]); }
         }
 
         public string CommonAttributes3
         {
-            set { _EM_Variant[0, 3] = value; }
-            get { return Convert.ToString(_EM_Variant[0, 3]); }
+            set { _EM_Variant[0, 6] = value; }
+            get { return Convert.ToString(_EM_Variant[0, 6]); }
         }
 
         public string CommonAttributes4
         {
-            set { _EM_Variant[0, 4] = value; }
-            get { return Convert.ToString(_EM_Variant[0, 4]); }
+            set { _EM_Variant[0, 7] = value; }
+            get { return Convert.ToString(_EM_Variant[0, 7]); }
         }
 
         #region "按一维方式获取和设置数据"

@@ -450,6 +450,8 @@ namespace Eplan.QuariLio.PelveDor
         #region METHOD 需打包
         public void AddTerminal(object[] mTemp)
         {
+            string[] mValues = mTemp.Select(mValue => Convert.ToString(mValue)).ToArray();
+            this.Terminals.Add(new EMacro_Terminal(mValues[0], mValues[1], mValues[2], mValues[3], mValues[4], mValues[5], mValues.Length > 6 ? mValues[6] : ""));
         }
 
         private void AddTerminalByInItemNumber()

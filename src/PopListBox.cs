@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
 
@@ -30,12 +31,14 @@ namespace Eplan.QuariLio.PelveDor
         {
             this.Table.CellMouseClick += this.OnTableCellMouseClick;
 
-            ((DataGridViewComboBoxColumn)this.Table.Columns.GetFirstColumn(DataGridViewElementStates.Visible)).Items.AddRange((Object[])names);
-            ((DataGridViewComboBoxColumn)this.Table.Columns.GetFirstColumn(DataGridViewElementStates.Visible)).ValueMember = "value";
-            ((DataGridViewComboBoxColumn)this.Table.Columns.GetFirstColumn(DataGridViewElementStates.Visible)).DisplayMember = "text";
+            DataGridViewColumn firstColumn = this.Table.Columns.Cast<DataGridViewColumn>().First(column => column.Visible);
+            ((DataGridViewComboBoxColumn)firstColumn).Items.AddRange((Object[])names);
+            ((DataGridViewComboBoxColumn)firstColumn).ValueMember = "value";
+            ((DataGridViewComboBoxColumn)firstColumn).DisplayMember = "text";
             
             listBox = new ListBox();
             listBox.FormattingEnabled = true;
+            listBox.Items.AddRange((Object[])names);
             listBox.MouseClick += this.OnListBoxMouseClick;
         }
 

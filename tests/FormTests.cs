@@ -160,7 +160,7 @@ namespace Eplan.QuariLio.PelveDor.Tests
         }
 
         [Fact]
-        public void PasteAppendsWholeRows()
+        public void PasteAppendsWholeRowsOrWritesOneLineRightward()
         {
             DataGridView grid = GridOnForm(Table("K1"));
             DataTable table = (DataTable)grid.DataSource;
@@ -169,6 +169,11 @@ namespace Eplan.QuariLio.PelveDor.Tests
             CustomControl.TablePaste(grid);
             Assert.Equal(new object[] { "K1", "0", "1" }, table.Rows.Cast<DataRow>().Select(r => r["Key"]));
             Assert.Equal("B\r", table.Rows[2]["Value"]);
+            grid.CurrentCell = grid[0, 0];
+            Clipboard.SetText("P\tQ\tR");
+            CustomControl.TablePaste(grid);
+            Assert.Equal(new object[] { "P", "Q" }, new[] { grid[0, 0].Value, grid[1, 0].Value });
+            Assert.Equal(new[] { "Key", "Value" }, table.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
             grid.FindForm().Close();
         }
 
@@ -222,6 +227,25 @@ namespace Eplan.QuariLio.PelveDor.Tests
             Assert.Equal(file, grid[0, 1].Value);
             grid.FindForm().Close();
             File.Delete(file);
+        }
+
+        [Fact]
+        public void ListBoxPutsClickedItemIntoComboCell()
+        {
+            DataGridView grid = GridOnForm(null);
+            grid.Columns.Add(new DataGridViewComboBoxColumn { Name = "Function" });
+            grid.Rows.Add();
+            grid.Rows.Add();
+            new PopListBox(grid).AddListBox(new object[] { "Power", "Signal" }, "Power");
+            grid.CurrentCell = grid[0, 1];
+            Raise(grid, "OnCellMouseClick", new DataGridViewCellMouseEventArgs(0, 1, 2, 2, new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0)));
+            ListBox list = grid.Controls.OfType<ListBox>().Single();
+            Assert.True(list.Visible);
+            list.SelectedIndex = 1;
+            Raise(list, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
+            Assert.Equal("Signal", grid[0, 1].Value);
+            Assert.False(list.Visible);
+            grid.FindForm().Close();
         }
     }
 }

@@ -20,6 +20,13 @@ namespace Eplan.QuariLio.PelveDor.Tests
         }
 
         [Fact]
+        public void PanelLayoutStartsWithItsDefaults()
+        {
+            EMacro_PanelLayout layout = new EMacro_PanelLayout(2);
+            Assert.Equal(new object[] { "1/1", 1.0, 1.0, "2", 2 }, new object[] { layout.Scheme, layout.XScale, layout.YScale, layout.DxfDwgFiles, layout.IndexOfVariant });
+        }
+
+        [Fact]
         public void TerminalDirectionCyclesThroughAIO()
         {
             EMacro_Terminal terminal = new EMacro_Terminal();
@@ -30,6 +37,40 @@ namespace Eplan.QuariLio.PelveDor.Tests
                 seen.Add(terminal.Direction);
             }
             Assert.Equal(new[] { "A", "I", "O", "A" }, seen);
+        }
+
+        [Fact]
+        public void OverViewAddsTerminalFromValues()
+        {
+            EMacro_OverView overView = new EMacro_OverView(3);
+            overView.AddTerminal(new object[] { "X1:5", "I", "Signal", "Start", "S", "7" });
+            overView.AddTerminal(new object[] { "X1:6", "O", "Power", "Lamp", "L", "8", "-H1" });
+            EMacro_Terminal added = overView.Terminals[4], designated = overView.Terminals[5];
+            Assert.Equal(new[] { "X1:5", "I", "Signal", "Start", "S", "7", "" },
+                new[] { added.TerminalNr, added.Direction, added.Function, added.Description, added.Symbol, added.IDx1, added.Designation });
+            Assert.Equal("-H1", designated.Designation);
+        }
+
+        [Fact]
+        public void MacroAttributesReadWhatWasSet()
+        {
+            EMacro macro = new EMacro("M1", "V", "T", "C1", "D", "C2", "C3", "C4");
+            Assert.Equal(new[] { "M1", "V", "T", "C1", "D", "C2", "C3", "C4" },
+                new[] { macro.Name, macro.Variant, macro.Type, macro.CommonAttributes1, macro.Description, macro.CommonAttributes2, macro.CommonAttributes3, macro.CommonAttributes4 });
+            macro.CommonAttributes2 = "changed";
+            Assert.Equal("V", macro.Variant);
+            Assert.Equal("changed", macro[5]);
+            macro[2] = "row one";
+            Assert.Equal("row one", macro.EM_Variant[1, 0]);
+        }
+
+        [Fact]
+        public void ArticleGroupsSortByKeyName()
+        {
+            List<EArticleGroup> groups = new[] { "B", "C", "A" }.Select(key => new EArticleGroup { KeyName = key }).ToList();
+            groups.Sort();
+            Assert.Equal(new[] { "A", "B", "C" }, groups.Select(g => g.KeyName));
+            Assert.Empty(groups[0].FunctionDefine);
         }
     }
 }
