@@ -8,8 +8,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Eplan.QuariLio.PelveDor.Tests
 {
     public class FormTests

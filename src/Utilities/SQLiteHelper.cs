@@ -16,12 +16,14 @@ namespace Eplan.QuariLio.PelveDor.Utilities
         public SQLiteHelper() { }
 
         /// <summary>
-        /// Returns a new connection that is not yet open on every call. The data source is a fixed
-        /// file path, and PrepareCommand opens the connection.
+        /// Returns a new connection that is not yet open on every call. The data source is the file
+        /// that the environment variable ELF_DATABASE names, else a fixed file path, and
+        /// PrepareCommand opens the connection.
         /// </summary>
         public static SQLiteConnection GetSQLiteConnection()
         {
-            var connString = string.Format("Data Source={0}", "C:/Users/jdoe/Desktop/O_ELF/Eplan.QuariLio.PelveDor/ELF.s3db");
+            var databaseFile = Environment.GetEnvironmentVariable("ELF_DATABASE") ?? "C:/Users/jdoe/Desktop/O_ELF/Eplan.QuariLio.PelveDor/ELF.s3db";
+            var connString = string.Format("Data Source={0}", databaseFile);
             var connection = new SQLiteConnection(connString);
             return connection;
         }
@@ -85,10 +87,6 @@ namespace Eplan.QuariLio.PelveDor.Utilities
         /// <returns>DataSet</returns>
         public static DataSet ExecuteDataset(string sql, params object[] cmdParms)
         {
-            // Any parameters passed in are dropped here, so the statement runs with no bound
-            // values. ExecuteDataRow, ExecuteNonQuery, ExecuteReader, ExecuteScalar and
-            // ExecutePage do the same.
-            cmdParms = null;
             SQLiteConnection conn = GetSQLiteConnection();
             SQLiteCommand cmd = new SQLiteCommand();
             PrepareCommand(cmd, conn, null, sql, cmdParms);
@@ -108,7 +106,6 @@ namespace Eplan.QuariLio.PelveDor.Utilities
         /// <returns></returns>
         public static DataRow ExecuteDataRow(string sql, params object[] cmdParms)
         {
-            cmdParms = null;
             SQLiteConnection conn = GetSQLiteConnection();
             SQLiteCommand cmd = new SQLiteCommand();
             PrepareCommand(cmd, conn, null, sql, cmdParms);
@@ -132,7 +129,6 @@ namespace Eplan.QuariLio.PelveDor.Utilities
         /// <returns>影响的记录数</returns>
         public static int ExecuteNonQuery(string sql, params object[] cmdParms)
         {
-            cmdParms = null;
             SQLiteConnection conn = GetSQLiteConnection();
             SQLiteCommand cmd = new SQLiteCommand();
             PrepareCommand(cmd, conn, null, sql, cmdParms);
@@ -149,7 +145,6 @@ namespace Eplan.QuariLio.PelveDor.Utilities
         /// <returns></returns>
         public static SQLiteDataReader ExecuteReader(string sql, params object[] cmdParms)
         {
-            cmdParms = null;
             SQLiteConnection conn = GetSQLiteConnection();
             SQLiteCommand cmd = new SQLiteCommand();
             PrepareCommand(cmd, conn, null, sql, cmdParms);
@@ -168,7 +163,6 @@ namespace Eplan.QuariLio.PelveDor.Utilities
         /// <returns></returns>
         public static object ExecuteScalar(string sql, params object[] cmdParms)
         {
-            cmdParms = null;
             SQLiteConnection conn = GetSQLiteConnection();
             SQLiteCommand cmd = new SQLiteCommand();
             PrepareCommand(cmd, conn, null, sql, cmdParms);
@@ -191,7 +185,6 @@ namespace Eplan.QuariLio.PelveDor.Utilities
         /// <returns>DataSet</returns>
         public static DataSet ExecutePage(ref int rowcount, int page, int countPerPage, string tableName, string orderSql, params object[] cmdParms)
         {
-            cmdParms = null;
             // rowcount receives the total row count of tableName, regardless of which page is
             // read.
             string sql = string.Format("Select COUNT(0) From {0}", tableName);
