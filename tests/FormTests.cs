@@ -122,6 +122,8 @@ namespace Eplan.QuariLio.PelveDor.Tests
             menu.MenuDeleteRow_Click(null, EventArgs.Empty);
             Assert.Equal(new object[] { null, "second" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value));
             Assert.Equal(new[] { menu, menu }, raised);
+            menu.AllowInsertRow = false;
+            Assert.Equal(new[] { true, true, false, true, true, true }, grid.ContextMenuStrip.Items.Cast<ToolStripItem>().Select(item => item.Available));
             grid.FindForm().Close();
         }
 
