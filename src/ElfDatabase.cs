@@ -60,11 +60,12 @@ namespace Eplan.QuariLio.PelveDor
         private static List<T> ReadTable<T>(string tableName, string condition, params object[] cmdParms) where T : new()
         {
             List<T> items = new List<T>();
+            List<PropertyInfo> columns = GetColumns(typeof(T)).ToList();
             DataTable table = SQLiteHelper.ExecuteDataset("SELECT * FROM " + Quote(tableName) + condition, cmdParms).Tables[0];
             foreach (DataRow row in table.Rows)
             {
                 T item = new T();
-                foreach (PropertyInfo property in GetColumns(typeof(T)))
+                foreach (PropertyInfo property in columns)
                 {
                     if (row[property.Name] != DBNull.Value)
                     {
