@@ -81,8 +81,11 @@ namespace Eplan.QuariLio.PelveDor.Tests
         }
 
         [Fact]
-        public void HelperBindsParametersUpdatesAndPages()
+        public void HelperBindsParametersUpdatesAndPagesAndClosesItsConnections()
         {
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            long open = SQLiteConnection.OpenCount - SQLiteConnection.CloseCount;
             SQLiteHelper.ExecuteNonQuery("CREATE TABLE Item (Id INTEGER PRIMARY KEY, Name TEXT)");
             DataTable items = SQLiteHelper.ExecuteDataset("SELECT * FROM Item").Tables[0];
             foreach (string name in new[] { "a", "b", "c", "d", "e" }) items.Rows.Add(null, name);
@@ -93,6 +96,10 @@ namespace Eplan.QuariLio.PelveDor.Tests
             DataTable page = SQLiteHelper.ExecutePage(ref rowcount, 2, 2, "Item", "Name DESC").Tables[0];
             Assert.Equal(5, rowcount);
             Assert.Equal(new object[] { "c", "b" }, page.Rows.Cast<DataRow>().Select(row => row["Name"]));
+            page = SQLiteHelper.ExecutePage(ref rowcount, 2, 2, "Item", "").Tables[0];
+            Assert.Equal(new object[] { "c", "d" }, page.Rows.Cast<DataRow>().Select(row => row["Name"]));
+            Assert.Equal("a", SQLiteHelper.ExecuteDataRow("SELECT Name FROM Item")["Name"]);
+            Assert.Equal(open, SQLiteConnection.OpenCount - SQLiteConnection.CloseCount);
         }
 
         [Fact]

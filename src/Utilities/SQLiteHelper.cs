@@ -76,6 +76,7 @@ namespace Eplan.QuariLio.PelveDor.Utilities
             // primary key for updates and deletes to be generated.
             SQLiteCommandBuilder cmdBuilder = new SQLiteCommandBuilder(da);
             da.Update(dtVal);
+            conn.Close();
             // Returns true whenever Update does not throw.
             return true;
         }
@@ -94,6 +95,7 @@ namespace Eplan.QuariLio.PelveDor.Utilities
             {
                 DataSet ds = new DataSet();
                 da.Fill(ds);
+                conn.Close();
                 return ds;
             }
         }
@@ -113,6 +115,7 @@ namespace Eplan.QuariLio.PelveDor.Utilities
             {
                 DataSet ds = new DataSet();
                 da.Fill(ds);
+                conn.Close();
                 // Returns null when there is no result table or it has no rows. Otherwise only the
                 // first row of the first table is returned.
                 if (ds == null || ds.Tables.Count <= 0 || ds.Tables[0].Rows.Count <= 0)
@@ -133,6 +136,7 @@ namespace Eplan.QuariLio.PelveDor.Utilities
             SQLiteCommand cmd = new SQLiteCommand();
             PrepareCommand(cmd, conn, null, sql, cmdParms);
             int val = cmd.ExecuteNonQuery();
+            conn.Close();
 
             return val;
         }
@@ -199,7 +203,7 @@ namespace Eplan.QuariLio.PelveDor.Utilities
             int startIndex = (page - 1) * countPerPage + 1;
             int endIndex = page * countPerPage;
             // tableName and orderSql are placed into the SQL text as is, not bound as parameters.
-            string pageSql = string.Format("Select * From (Select *" + ((string.IsNullOrEmpty(orderSql)) ? "" : (",ROW_NUMBER() OVER(Order BY " + orderSql + ") as RowNumber")) + " From {0}) tt where tt.RowNumber between {1} and {2}", tableName, startIndex, endIndex);
+            string pageSql = string.Format("Select * From (Select *,ROW_NUMBER() OVER(" + ((string.IsNullOrEmpty(orderSql)) ? "" : ("Order BY " + orderSql)) + ") as RowNumber From {0}) tt where tt.RowNumber between {1} and {2}", tableName, startIndex, endIndex);
             // Reuses the same command and its still open connection for the page query.
             cmd.CommandText = pageSql;
 
@@ -207,6 +211,7 @@ namespace Eplan.QuariLio.PelveDor.Utilities
             {
                 DataSet ds = new DataSet();
                 da.Fill(ds);
+                conn.Close();
                 return ds;
             }
         }
