@@ -95,7 +95,7 @@ namespace Eplan.QuariLio.PelveDor
                     mIndexTest = 0;
                 }
 
-                if (int.Parse(this.Structure[0].ToString()) + Int32.Parse(this.Structure[2].ToString()) > this.Terminals.Count)
+                if (int.Parse(this.Structure.Split('/')[0]) + int.Parse(this.Structure.Split('/')[1]) > this.Terminals.Count)
                 {
                     var Temp = int.Parse(this.Structure.Split('/')[0]) + int.Parse(this.Structure.Split('/')[1]);
                     var Temp1 = (int.Parse(this.Structure.Split('/')[0]) + int.Parse(this.Structure.Split('/')[1])) - this.Terminals.Count;
@@ -124,9 +124,9 @@ namespace Eplan.QuariLio.PelveDor
                             this.Terminals[mIndex].UpdateTerminalRow((mIndex + 1).ToString());
                         }
                     }
-                    if (int.Parse(this.Structure[0].ToString()) + Int32.Parse(this.Structure[2].ToString()) < this.Terminals.Count)
+                    if (int.Parse(this.Structure.Split('/')[0]) + int.Parse(this.Structure.Split('/')[1]) < this.Terminals.Count)
                     {
-                        var Temp = this.Terminals.Count - (int.Parse(this.Structure[0].ToString()) + Int32.Parse(this.Structure[2].ToString()));
+                        var Temp = this.Terminals.Count - (int.Parse(this.Structure.Split('/')[0]) + int.Parse(this.Structure.Split('/')[1]));
                         for (int mIndex = 0; mIndex < Temp; mIndex++)
                         {
                             this.Terminals.RemoveAt(this.Terminals.Count - 1);
@@ -394,7 +394,7 @@ namespace Eplan.QuariLio.PelveDor
                     mIndexTest = 0;
                 }
 
-                if (int.Parse(this.Structure[0].ToString()) + Int32.Parse(this.Structure[2].ToString()) > this.Terminals.Count)
+                if (int.Parse(this.Structure.Split('/')[0]) + int.Parse(this.Structure.Split('/')[1]) > this.Terminals.Count)
                 {
                     var Temp = int.Parse(this.Structure.Split('/')[0]) + int.Parse(this.Structure.Split('/')[1]);
                     var Temp1 = Temp - this.Terminals.Count;
@@ -424,9 +424,9 @@ namespace Eplan.QuariLio.PelveDor
                         }
                     }
 
-                    if (int.Parse(this.Structure[0].ToString()) + Int32.Parse(this.Structure[2].ToString()) < this.Terminals.Count)
+                    if (int.Parse(this.Structure.Split('/')[0]) + int.Parse(this.Structure.Split('/')[1]) < this.Terminals.Count)
                     {
-                        var Temp = this.Terminals.Count - (int.Parse(this.Structure[0].ToString()) + Int32.Parse(this.Structure[2].ToString()));
+                        var Temp = this.Terminals.Count - (int.Parse(this.Structure.Split('/')[0]) + int.Parse(this.Structure.Split('/')[1]));
                         for (int mIndex = 0; mIndex < Temp; mIndex++)
                         {
                             this.Terminals.RemoveAt(this.Terminals.Count - 1);

@@ -14,9 +14,15 @@ namespace Eplan.QuariLio.PelveDor.Tests
             circuit.Structure = "3/2";
             circuit.ChangeStructrue();
             Assert.Equal(new[] { "Termi1", "Termi2", "Termi3", "Termi4", "Termi5" }, circuit.Terminals.Select(t => t.TerminalNr));
+            circuit.Structure = "10/2";
+            circuit.ChangeStructrue();
+            Assert.Equal(12, circuit.Terminals.Count);
             circuit.Structure = "1/1";
             circuit.ChangeStructrue();
             Assert.Equal(new[] { "Termi1", "Termi2" }, circuit.Terminals.Select(t => t.TerminalNr));
+            EMacro_OverView overView = new EMacro_OverView(0) { Structure = "10/2" };
+            overView.ChangeStructrue();
+            Assert.Equal(12, overView.Terminals.Count);
         }
 
         [Fact]
