@@ -20,6 +20,8 @@ namespace Eplan.QuariLio.PelveDor.Example
             items.Columns.Add("Value");
             items.Rows.Add("K1", "first");
             items.Rows.Add("K2", "second");
+            // ImportXML reads into the DataSet that holds the bound table.
+            new DataSet().Tables.Add(items);
             DataGridView itemGrid = new DataGridView { Dock = DockStyle.Fill, DataSource = items };
             new PopupTableMenu(itemGrid);
 

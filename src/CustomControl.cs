@@ -129,7 +129,7 @@ namespace Eplan.QuariLio.PelveDor
                 {
                     //第一种情况 得到的串rows数据(行数大于1条)。标准的Excel数据应该是首列为行标签，表头为列标签
                     //需要删除后的数据覆盖 没有增加表头
-                    if (l_Select_count == 1 || l_Select_count % (rows.Length - 2) == 0)
+                    if (l_Select_count == 1 || l_Select_count % (rows.Length - 1) == 0)
                     { //N条复制数据，复制到的空间为n*rows.length-1,行标签为粘贴列+复制的第一列
                         // Every line becomes a new DataRow appended to the table. An empty last
                         // line is skipped.
@@ -154,7 +154,7 @@ namespace Eplan.QuariLio.PelveDor
                     { //粘贴为n*(rows.length-1)
                         // Lines overwrite grid rows starting at the current row. Lines beyond the
                         // last grid row are appended to the table.
-                        for (Row = CurRows; Row < CurRows + (rows.Length - 2); Row++)
+                        for (Row = CurRows; Row < CurRows + (rows.Length - 1); Row++)
                         {
                             string[] cells = rows[Row - CurRows].Split('\t');
                             if (Row < dataTable.Rows.Count)
@@ -200,7 +200,7 @@ namespace Eplan.QuariLio.PelveDor
                     }
                     else if (l_Select_count >= cells.Length && l_Select_count % cells.Length == 0)
                     {
-                        for (Row = 0; Row <= l_Select_count; Row += cells.Length)
+                        for (Row = 0; Row < l_Select_count; Row += cells.Length)
                         {
                             for (j = 0; j < cells.Length; j++)
                             {
@@ -208,7 +208,7 @@ namespace Eplan.QuariLio.PelveDor
                                 {
                                     try
                                     {
-                                        dataTable.Rows[l_Select_row].Cells[l_Select_col + j].Value = cells[j];
+                                        dataTable.Rows[dataTable.SelectedCells[Row].RowIndex].Cells[l_Select_col + j].Value = cells[j];
                                     }
                                     catch { break; };
                                 }

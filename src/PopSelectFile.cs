@@ -36,6 +36,13 @@ namespace Eplan.QuariLio.PelveDor
             DataGridViewCell currentCell;
             DataGridViewRow currentRow;
 
+            // The button is made even without a current cell, so a later cell click can place it.
+            button = new Button();
+            button.BackColor = Color.White;
+            button.ForeColor = Color.Black;
+            button.FlatStyle = FlatStyle.Flat;
+            button.Click += this.OnButtonClick;
+
             if (this.Table.CurrentCellAddress.Y > -1)
             {
                 currentRow = this.Table.CurrentRow;
@@ -45,12 +52,6 @@ namespace Eplan.QuariLio.PelveDor
                 int x = cellRectangle.X;
                 int y = cellRectangle.Y;
 
-                button = new Button();
-                button.BackColor = Color.White;
-                button.ForeColor = Color.Black;
-                button.FlatStyle = FlatStyle.Flat;
-                button.Click += this.OnButtonClick;
-
                 button.Width = cellRectangle.Width;
                 button.Height = cellRectangle.Height;
 
@@ -58,10 +59,9 @@ namespace Eplan.QuariLio.PelveDor
                 button.Left = this.Table.Left + x;
 
                 button.Text = caption;
-
-                this.Table.Controls.Add(this.button);
-                button.BringToFront();
             }
+            this.Table.Controls.Add(this.button);
+            button.BringToFront();
             
             dialog = new OpenFileDialog();
             dialog.Filter = fileType;

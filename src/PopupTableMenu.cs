@@ -98,7 +98,10 @@ namespace Eplan.QuariLio.PelveDor
             // appears above the current row.
             dataTable.CurrentCell = dataTable[dataTable.CurrentCell.ColumnIndex, dataTable.CurrentRow.Index];
             int count = this._table.CurrentCell.RowIndex;
-            dataTable.Rows.Insert(count);
+            // A grid bound to a DataTable takes the new row through the table.
+            DataTable dt = dataTable.DataSource as DataTable;
+            if (dt != null) dt.Rows.InsertAt(dt.NewRow(), count);
+            else dataTable.Rows.Insert(count);
             // Listeners are told after the row exists and receive this menu as the argument.
             if (this.TableRowsChangedEvent != null) this.TableRowsChangedEvent(this);
         }
@@ -117,9 +120,9 @@ namespace Eplan.QuariLio.PelveDor
             // Cancelling either dialog leaves the grid and its data untouched.
             if (od.ShowDialog() != System.Windows.Forms.DialogResult.OK) return;
             DataGridView dataTable = this._table;
-            // Import requires DataSource to be a DataSet. After reading, the grid is rebound to
-            // that set's first table.
-            DataSet ds = (DataSet)dataTable.DataSource;
+            // Import requires DataSource to be a DataSet, or a table of one as after an import.
+            // After reading, the grid is rebound to that set's first table.
+            DataSet ds = dataTable.DataSource as DataSet ?? ((DataTable)dataTable.DataSource).DataSet;
             XmlReaderSettings settings = new XmlReaderSettings();
             // With a DTD prohibited and no resolver, a file that declares a DTD fails to load and
             // no external resource is fetched.
@@ -141,7 +144,8 @@ namespace Eplan.QuariLio.PelveDor
             od.Filter = "XML (*.xml)|*.xml";
             if (od.ShowDialog() != System.Windows.Forms.DialogResult.OK) return;
             DataGridView dataTable = this._table;
-            ((DataTable)dataTable.DataSource).WriteXml(od.FileName);
+            if (dataTable.DataSource is DataSet) ((DataSet)dataTable.DataSource).WriteXml(od.FileName);
+            else ((DataTable)dataTable.DataSource).WriteXml(od.FileName);
         }
     }
 }

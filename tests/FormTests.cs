@@ -105,7 +105,7 @@ namespace Eplan.QuariLio.PelveDor.Tests
         }
 
         [Fact]
-        public void MenuInsertsAndDeletesRowsOfAnUnboundGrid()
+        public void MenuInsertsAndDeletesRows()
         {
             DataGridView grid = GridOnForm(null);
             grid.Columns.Add("Key", "Key");
@@ -125,6 +125,11 @@ namespace Eplan.QuariLio.PelveDor.Tests
             menu.AllowInsertRow = false;
             Assert.Equal(new[] { true, true, false, true, true, true }, grid.ContextMenuStrip.Items.Cast<ToolStripItem>().Select(item => item.Available));
             grid.FindForm().Close();
+            grid = GridOnForm(Table("K1", "K2"));
+            grid.CurrentCell = grid[0, 1];
+            new PopupTableMenu(grid).MenuInsertRow_Click(null, EventArgs.Empty);
+            Assert.Equal(new object[] { "K1", DBNull.Value, "K2" }, ((DataTable)grid.DataSource).Rows.Cast<DataRow>().Select(r => r["Key"]));
+            grid.FindForm().Close();
         }
 
         [Fact]
@@ -141,8 +146,19 @@ namespace Eplan.QuariLio.PelveDor.Tests
             AnswerFileDialog(file);
             menu.MenuImportXML_Click(null, EventArgs.Empty);
             Assert.Equal(new object[] { "K0", "K1", "K2" }, ((DataTable)grid.DataSource).Rows.Cast<DataRow>().Select(r => r["Key"]));
+            AnswerFileDialog(file);
+            menu.MenuImportXML_Click(null, EventArgs.Empty);
+            Assert.Equal(new object[] { "K0", "K1", "K2", "K1", "K2" }, ((DataTable)grid.DataSource).Rows.Cast<DataRow>().Select(r => r["Key"]));
+            string fromSet = file + ".set.xml";
+            grid.DataSource = set;
+            AnswerFileDialog(fromSet);
+            menu.MenuExportXML_Click(null, EventArgs.Empty);
+            DataSet written = new DataSet();
+            written.ReadXml(fromSet);
+            Assert.Equal(5, written.Tables["Item"].Rows.Count);
             grid.FindForm().Close();
             File.Delete(file);
+            File.Delete(fromSet);
         }
 
         [Fact]
@@ -174,6 +190,22 @@ namespace Eplan.QuariLio.PelveDor.Tests
             CustomControl.TablePaste(grid);
             Assert.Equal(new object[] { "P", "Q" }, new[] { grid[0, 0].Value, grid[1, 0].Value });
             Assert.Equal(new[] { "Key", "Value" }, table.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
+            grid.ClearSelection();
+            grid[0, 0].Selected = grid[1, 0].Selected = true;
+            Clipboard.SetText("0\tC\r\n");
+            CustomControl.TablePaste(grid);
+            Assert.Equal(new object[] { "P", "0", "1", "0" }, table.Rows.Cast<DataRow>().Select(r => r["Key"]));
+            grid.CurrentCell = grid[0, 0];
+            grid[0, 1].Selected = true;
+            Clipboard.SetText("X");
+            CustomControl.TablePaste(grid);
+            Assert.Equal(new object[] { "X", "X", "1", "0" }, table.Rows.Cast<DataRow>().Select(r => r["Key"]));
+            grid.CurrentCell = grid[0, 2];
+            grid.ClearSelection();
+            grid[0, 2].Selected = grid[1, 2].Selected = grid[0, 3].Selected = true;
+            Clipboard.SetText("0\tD\r\n1\tE\r\n");
+            CustomControl.TablePaste(grid);
+            Assert.Equal(new object[] { "Q", "A\r", "D\r", "E\r" }, table.Rows.Cast<DataRow>().Select(r => r["Value"]));
             grid.FindForm().Close();
         }
 
@@ -225,6 +257,14 @@ namespace Eplan.QuariLio.PelveDor.Tests
             AnswerFileDialog(file);
             button.PerformClick();
             Assert.Equal(file, grid[0, 1].Value);
+            grid.FindForm().Close();
+            grid = GridOnForm(null);
+            grid.Columns.Add("File", "File");
+            new PopSelectFile(grid).AddButtonAndDialog("...", "All files (*.*)|*.*");
+            grid.Rows.Add("");
+            grid.CurrentCell = grid[0, 0];
+            Raise(grid, "OnCellMouseClick", new DataGridViewCellMouseEventArgs(0, 0, 2, 2, new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0)));
+            Assert.Equal(grid.GetCellDisplayRectangle(0, 0, false).Y, grid.Controls.OfType<Button>().Single().Top - grid.Top);
             grid.FindForm().Close();
             File.Delete(file);
         }
