@@ -52,9 +52,9 @@ namespace Eplan.QuariLio.PelveDor
         /// DataSource must be a DataTable. Only column 0 is compared, as an exact string match. The
         /// result is true at the first hit and false for an empty table.
         /// </summary>
-        public static bool ExistControl(DataGridView dataTable, String text)
+        public static bool ExistControl(DataGridView dataGridView, String text)
         {
-            DataTable dt = (DataTable)dataTable.DataSource;
+            DataTable dt = (DataTable)dataGridView.DataSource;
             int j;
             for (j = 0; j < dt.Rows.Count; j++)
             {
@@ -84,13 +84,13 @@ namespace Eplan.QuariLio.PelveDor
         /// With nothing selected, the clipboard is left as it was. Copied text always includes the
         /// header text.
         /// </summary>
-        public static void TableCopy(DataGridView dataTable)
+        public static void TableCopy(DataGridView dataGridView)
         {
-            if ((dataTable.SelectedCells.Count) <= 0) { return; };
-            dataTable.ClipboardCopyMode = DataGridViewClipboardCopyMode.EnableAlwaysIncludeHeaderText;
-            if (DataGridViewClipboardCopyMode.EnableAlwaysIncludeHeaderText != DataGridViewClipboardCopyMode.Disable)
+            if ((dataGridView.SelectedCells.Count) <= 0) { return; };
+            dataGridView.ClipboardCopyMode = DataGridViewClipboardCopyMode.EnableAlwaysIncludeHeaderText;
+            if (dataGridView.ClipboardCopyMode != DataGridViewClipboardCopyMode.Disable)
             {
-                Clipboard.SetDataObject(dataTable.GetClipboardContent());
+                Clipboard.SetDataObject(dataGridView.GetClipboardContent());
             }
         }
 
@@ -99,13 +99,13 @@ namespace Eplan.QuariLio.PelveDor
         /// '\n' leaves the '\r' of CRLF text and a final empty entry. "h\r\n1\r\n2\r\n" gives 4
         /// entries, so rows.Length - 2 = 2 is the last line with data.
         /// </summary>
-        public static void TablePaste(DataGridView dataTable)
+        public static void TablePaste(DataGridView dataGridView)
         {
-            if (dataTable.CurrentCell == null) { return; };
-            int l_Select_count = dataTable.SelectedCells.Count, l_Select_row, l_Select_col;
-            int CurRows = dataTable.CurrentCell.RowIndex, CurCol = dataTable.CurrentCell.ColumnIndex, Row;
+            if (dataGridView.CurrentCell == null) { return; };
+            int l_Select_count = dataGridView.SelectedCells.Count, l_Select_col;
+            int CurRows = dataGridView.CurrentCell.RowIndex, CurCol = dataGridView.CurrentCell.ColumnIndex, Row;
 
-            DataTable dt = (DataTable)dataTable.DataSource;
+            DataTable dt = (DataTable)dataGridView.DataSource;
             IDataObject dataObj = Clipboard.GetDataObject();
             if (dataObj == null || dataObj.GetDataPresent(DataFormats.Text) == false) { return; };
             string pasteString = (string)dataObj.GetData(typeof(string));
@@ -114,18 +114,17 @@ namespace Eplan.QuariLio.PelveDor
             try
             {
                 if (l_Select_count < 1) { return; };
-                for (j = 0; j < dataTable.ColumnCount; j++)
+                for (j = 0; j < dataGridView.ColumnCount; j++)
                 {
                     // Sorting is off while values are written. From here on, every exit sets it to
                     // Automatic, which replaces any earlier mode.
-                    dataTable.Columns[j].SortMode = DataGridViewColumnSortMode.NotSortable;
+                    dataGridView.Columns[j].SortMode = DataGridViewColumnSortMode.NotSortable;
                 }
-                l_Select_row = dataTable.SelectedCells[0].RowIndex;
-                l_Select_col = dataTable.SelectedCells[0].ColumnIndex;
+                l_Select_col = dataGridView.SelectedCells[0].ColumnIndex;
                 // Whole-row paste needs a first line with exactly one field per grid column and a
                 // first field equal to 0. If that field is not numeric, the conversion throws and
                 // the paste stops in the catch below.
-                if ((rows[0].Split('\t').Length == dataTable.Columns.Count) && (Convert.ToInt32(rows[0].Split('\t')[0]) == 0))
+                if ((rows[0].Split('\t').Length == dataGridView.Columns.Count) && (Convert.ToInt32(rows[0].Split('\t')[0]) == 0))
                 {
                     //第一种情况 得到的串rows数据(行数大于1条)。标准的Excel数据应该是首列为行标签，表头为列标签
                     //需要删除后的数据覆盖 没有增加表头
@@ -138,7 +137,7 @@ namespace Eplan.QuariLio.PelveDor
                             dr = dt.NewRow();
                             string[] cells = rows[Row].Split('\t');
                             if (Row == rows.Length - 2 && rows[Row] == "") break;
-                            for (j = 0; j < dataTable.Columns.Count; j++)
+                            for (j = 0; j < dataGridView.Columns.Count; j++)
                             {
                                 try
                                 {
@@ -157,18 +156,18 @@ namespace Eplan.QuariLio.PelveDor
                         for (Row = CurRows; Row < CurRows + (rows.Length - 1); Row++)
                         {
                             string[] cells = rows[Row - CurRows].Split('\t');
-                            if (Row < dataTable.Rows.Count)
+                            if (Row < dataGridView.Rows.Count)
                             {
-                                for (j = 0; j < dataTable.Columns.Count; j++)
+                                for (j = 0; j < dataGridView.Columns.Count; j++)
                                 {
-                                    try { dataTable.Rows[Row].Cells[j].Value = cells[j]; }
+                                    try { dataGridView.Rows[Row].Cells[j].Value = cells[j]; }
                                     catch { break; };
                                 }
                             }
                             else
                             {
                                 dr = dt.NewRow();
-                                for (j = 0; j < dataTable.Columns.Count; j++)
+                                for (j = 0; j < dataGridView.Columns.Count; j++)
                                 {
                                     try
                                     {
@@ -191,9 +190,9 @@ namespace Eplan.QuariLio.PelveDor
                         // cell. A field past the last column throws, and the loop stops.
                         for (j = 0; j < cells.Length; j++)
                         {
-                            if (j < dataTable.Columns.Count)
+                            if (j < dataGridView.Columns.Count)
                             {
-                                try { dataTable.Rows[CurRows].Cells[CurCol + j].Value = cells[j]; }
+                                try { dataGridView.Rows[CurRows].Cells[CurCol + j].Value = cells[j]; }
                                 catch { break; };
                             }
                         }
@@ -204,11 +203,11 @@ namespace Eplan.QuariLio.PelveDor
                         {
                             for (j = 0; j < cells.Length; j++)
                             {
-                                if (j < dataTable.Columns.Count)
+                                if (j < dataGridView.Columns.Count)
                                 {
                                     try
                                     {
-                                        dataTable.Rows[dataTable.SelectedCells[Row].RowIndex].Cells[l_Select_col + j].Value = cells[j];
+                                        dataGridView.Rows[dataGridView.SelectedCells[Row].RowIndex].Cells[l_Select_col + j].Value = cells[j];
                                     }
                                     catch { break; };
                                 }
@@ -225,16 +224,16 @@ namespace Eplan.QuariLio.PelveDor
                         }
                     }
                 }
-                for (j = 0; j < dataTable.ColumnCount; j++)
+                for (j = 0; j < dataGridView.ColumnCount; j++)
                 {
-                    dataTable.Columns[j].SortMode = DataGridViewColumnSortMode.Automatic;
+                    dataGridView.Columns[j].SortMode = DataGridViewColumnSortMode.Automatic;
                 }
             }
             catch
             {
-                for (j = 0; j < dataTable.ColumnCount; j++)
+                for (j = 0; j < dataGridView.ColumnCount; j++)
                 {
-                    dataTable.Columns[j].SortMode = DataGridViewColumnSortMode.Automatic;
+                    dataGridView.Columns[j].SortMode = DataGridViewColumnSortMode.Automatic;
                 }
                 return;
             }

@@ -93,23 +93,21 @@ namespace Eplan.QuariLio.PelveDor
 
         public void MenuInsertRow_Click(object sender, EventArgs e)
         {
-            DataGridView dataTable = this._table;
             // Requires a current cell. The new row is inserted at the current row's index, so it
             // appears above the current row.
-            dataTable.CurrentCell = dataTable[dataTable.CurrentCell.ColumnIndex, dataTable.CurrentRow.Index];
-            int count = this._table.CurrentCell.RowIndex;
+            this._table.CurrentCell = this._table[this._table.CurrentCell.ColumnIndex, this._table.CurrentRow.Index];
+            int rowIndex = this._table.CurrentCell.RowIndex;
             // A grid bound to a DataTable takes the new row through the table.
-            DataTable dt = dataTable.DataSource as DataTable;
-            if (dt != null) dt.Rows.InsertAt(dt.NewRow(), count);
-            else dataTable.Rows.Insert(count);
+            DataTable dt = this._table.DataSource as DataTable;
+            if (dt != null) dt.Rows.InsertAt(dt.NewRow(), rowIndex);
+            else this._table.Rows.Insert(rowIndex);
             // Listeners are told after the row exists and receive this menu as the argument.
             if (this.TableRowsChangedEvent != null) this.TableRowsChangedEvent(this);
         }
 
         public void MenuDeleteRow_Click(object sender, EventArgs e)
         {
-            DataGridView dataTable = this._table;
-            while (dataTable.SelectedCells.Count > 0) dataTable.Rows.Remove(dataTable.SelectedCells[dataTable.SelectedCells.Count - 1].OwningRow);
+            while (this._table.SelectedCells.Count > 0) this._table.Rows.Remove(this._table.SelectedCells[this._table.SelectedCells.Count - 1].OwningRow);
             if (this.TableRowsChangedEvent != null) this.TableRowsChangedEvent(this);
         }
 
@@ -119,10 +117,9 @@ namespace Eplan.QuariLio.PelveDor
             od.Filter = "XML (*.xml)|*.xml";
             // Cancelling either dialog leaves the grid and its data untouched.
             if (od.ShowDialog() != System.Windows.Forms.DialogResult.OK) return;
-            DataGridView dataTable = this._table;
             // Import requires DataSource to be a DataSet, or a table of one as after an import.
             // After reading, the grid is rebound to that set's first table.
-            DataSet ds = dataTable.DataSource as DataSet ?? ((DataTable)dataTable.DataSource).DataSet;
+            DataSet ds = this._table.DataSource as DataSet ?? ((DataTable)this._table.DataSource).DataSet;
             XmlReaderSettings settings = new XmlReaderSettings();
             // With a DTD prohibited and no resolver, a file that declares a DTD fails to load and
             // no external resource is fetched.
@@ -134,18 +131,17 @@ namespace Eplan.QuariLio.PelveDor
                 // cleared first.
                 ds.ReadXml(reader);
             }
-            dataTable.DataSource = ds.Tables[0];
+            this._table.DataSource = ds.Tables[0];
             if (this.TableRowsChangedEvent != null) this.TableRowsChangedEvent(this);
         }
 
         public void MenuExportXML_Click(object sender, EventArgs e)
         {
-            SaveFileDialog od = new SaveFileDialog();
-            od.Filter = "XML (*.xml)|*.xml";
-            if (od.ShowDialog() != System.Windows.Forms.DialogResult.OK) return;
-            DataGridView dataTable = this._table;
-            if (dataTable.DataSource is DataSet) ((DataSet)dataTable.DataSource).WriteXml(od.FileName);
-            else ((DataTable)dataTable.DataSource).WriteXml(od.FileName);
+            SaveFileDialog sd = new SaveFileDialog();
+            sd.Filter = "XML (*.xml)|*.xml";
+            if (sd.ShowDialog() != System.Windows.Forms.DialogResult.OK) return;
+            if (this._table.DataSource is DataSet) ((DataSet)this._table.DataSource).WriteXml(sd.FileName);
+            else ((DataTable)this._table.DataSource).WriteXml(sd.FileName);
         }
     }
 }
