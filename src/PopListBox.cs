@@ -31,10 +31,10 @@ namespace Eplan.QuariLio.PelveDor
         {
             this.Table.CellMouseClick += this.OnTableCellMouseClick;
 
-            DataGridViewColumn firstColumn = this.Table.Columns.Cast<DataGridViewColumn>().First(column => column.Visible);
-            ((DataGridViewComboBoxColumn)firstColumn).Items.AddRange((Object[])names);
-            ((DataGridViewComboBoxColumn)firstColumn).ValueMember = "value";
-            ((DataGridViewComboBoxColumn)firstColumn).DisplayMember = "text";
+            DataGridViewComboBoxColumn firstColumn = (DataGridViewComboBoxColumn)this.Table.Columns.Cast<DataGridViewColumn>().First(column => column.Visible);
+            firstColumn.Items.AddRange((Object[])names);
+            firstColumn.ValueMember = "value";
+            firstColumn.DisplayMember = "text";
             
             listBox = new ListBox();
             listBox.FormattingEnabled = true;
@@ -47,10 +47,8 @@ namespace Eplan.QuariLio.PelveDor
             try
             {
                 DataGridViewCell currentCell;
-                DataGridViewRow currentRow;
                 if (this.Table.CurrentCellAddress.Y > -1)
                 {
-                    currentRow = this.Table.CurrentRow;
                     currentCell = this.Table.CurrentCell;
 
                     Rectangle cellRectangle = this.Table.GetCellDisplayRectangle(currentCell.ColumnIndex, currentCell.RowIndex, false);

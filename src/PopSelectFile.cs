@@ -31,10 +31,7 @@ namespace Eplan.QuariLio.PelveDor
         {
             this.Table.CellMouseClick += this.OnTableCellMouseClick;
 
-            Point point = this.Table.CurrentCell == null ? new Point(0, 0) : this.Table.CurrentCell.DataGridView.Location;
-
             DataGridViewCell currentCell;
-            DataGridViewRow currentRow;
 
             // The button is made even without a current cell, so a later cell click can place it.
             button = new Button();
@@ -45,7 +42,6 @@ namespace Eplan.QuariLio.PelveDor
 
             if (this.Table.CurrentCellAddress.Y > -1)
             {
-                currentRow = this.Table.CurrentRow;
                 currentCell = this.Table.CurrentCell;
 
                 Rectangle cellRectangle = this.Table.GetCellDisplayRectangle(currentCell.ColumnIndex, currentCell.RowIndex, false);
@@ -71,15 +67,11 @@ namespace Eplan.QuariLio.PelveDor
 
         private void OnTableCellMouseClick(object sender, EventArgs ea)
         {
-            Point point = this.Table.CurrentCell.DataGridView.Location;
-
             string value = this.Table.CurrentCell.Value == null ? "" : this.Table.CurrentCell.Value.ToString();
             DataGridViewCell currentCell;
-            DataGridViewRow currentRow;
             
             if (this.Table.CurrentCellAddress.Y > -1)
             {
-                currentRow = this.Table.CurrentRow;
                 currentCell = this.Table.CurrentCell;
 
                 Rectangle cellRectangle = this.Table.GetCellDisplayRectangle(currentCell.ColumnIndex, currentCell.RowIndex, false);
