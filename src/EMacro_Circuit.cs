@@ -85,31 +85,31 @@ namespace Eplan.QuariLio.PelveDor
         {
             if (this.Structure != null)
             {
-                int mIndexTest;
+                int mNumberLength;
                 if (this.Terminals.Count > 0)
                 {
-                    mIndexTest = this.Terminals.Last().TerminalNr.Length - 5;
+                    mNumberLength = this.Terminals.Last().TerminalNr.Length - 5;
                 }
                 else
                 {
-                    mIndexTest = 0;
+                    mNumberLength = 0;
                 }
 
                 if (int.Parse(this.Structure.Split('/')[0]) + int.Parse(this.Structure.Split('/')[1]) > this.Terminals.Count)
                 {
-                    var Temp = int.Parse(this.Structure.Split('/')[0]) + int.Parse(this.Structure.Split('/')[1]);
-                    var Temp1 = (int.Parse(this.Structure.Split('/')[0]) + int.Parse(this.Structure.Split('/')[1])) - this.Terminals.Count;
-                    if (Temp > this.Terminals.Count)
+                    var mTerminalCount = int.Parse(this.Structure.Split('/')[0]) + int.Parse(this.Structure.Split('/')[1]);
+                    var mAddCount = mTerminalCount - this.Terminals.Count;
+                    if (mTerminalCount > this.Terminals.Count)
                     {
-                        for (int mIndex = 0; mIndex < Temp1; mIndex++)
+                        for (int mIndex = 0; mIndex < mAddCount; mIndex++)
                         {
                             this.Terminals.Add(new EMacro_Terminal());
                         }
                     }
 
-                    for (int i = 0; i < Temp; i++)
+                    for (int i = 0; i < mTerminalCount; i++)
                     {
-                        if (this.Terminals[i].TerminalNr != null && this.Terminals[i].TerminalNr.Length == (5 + mIndexTest))
+                        if (this.Terminals[i].TerminalNr != null && this.Terminals[i].TerminalNr.Length == (5 + mNumberLength))
                         {
                             this.Terminals[i].UpdateTerminalRow((i + 1).ToString());
                         }
@@ -119,15 +119,15 @@ namespace Eplan.QuariLio.PelveDor
                 {
                     for (int mIndex = 0; mIndex < this.Terminals.Count; mIndex++)
                     {
-                        if (this.Terminals[mIndex].TerminalNr.Length > (mIndexTest + 5) || this.Terminals[mIndex].TerminalNr.Length == 5)
+                        if (this.Terminals[mIndex].TerminalNr.Length > (mNumberLength + 5) || this.Terminals[mIndex].TerminalNr.Length == 5)
                         {
                             this.Terminals[mIndex].UpdateTerminalRow((mIndex + 1).ToString());
                         }
                     }
                     if (int.Parse(this.Structure.Split('/')[0]) + int.Parse(this.Structure.Split('/')[1]) < this.Terminals.Count)
                     {
-                        var Temp = this.Terminals.Count - (int.Parse(this.Structure.Split('/')[0]) + int.Parse(this.Structure.Split('/')[1]));
-                        for (int mIndex = 0; mIndex < Temp; mIndex++)
+                        var mRemoveCount = this.Terminals.Count - (int.Parse(this.Structure.Split('/')[0]) + int.Parse(this.Structure.Split('/')[1]));
+                        for (int mIndex = 0; mIndex < mRemoveCount; mIndex++)
                         {
                             this.Terminals.RemoveAt(this.Terminals.Count - 1);
                         }
@@ -210,25 +210,25 @@ namespace Eplan.QuariLio.PelveDor
             this.IDx1 = "";
         }
 
-        public EMacro_Terminal(string mTerminalName, string mDirection, string mPower, string mDescription, string mSignal, string mContent)
+        public EMacro_Terminal(string mTerminalName, string mDirection, string mFunction, string mDescription, string mSymbol, string mIDx1)
         {
             this.Direction = mDirection;
-            this.Function = mPower;
+            this.Function = mFunction;
             this.Designation = "";
             this.Description = mDescription;
-            this.Symbol = mSignal;
-            this.IDx1 = mContent;
+            this.Symbol = mSymbol;
+            this.IDx1 = mIDx1;
             this.TerminalNr = mTerminalName;
         }
 
-        public EMacro_Terminal(string mTerminalName, string mDirection, string mPower, string mDescription, string mSignal, string mContent, string mDesignation)
+        public EMacro_Terminal(string mTerminalName, string mDirection, string mFunction, string mDescription, string mSymbol, string mIDx1, string mDesignation)
         {
             this.Direction = mDirection;
-            this.Function = mPower;
+            this.Function = mFunction;
             this.Designation = mDesignation;
             this.Description = mDescription;
-            this.Symbol = mSignal;
-            this.IDx1 = mContent;
+            this.Symbol = mSymbol;
+            this.IDx1 = mIDx1;
             this.TerminalNr = mTerminalName;
         }
 
@@ -384,31 +384,31 @@ namespace Eplan.QuariLio.PelveDor
         {
             if (this.Structure != null)
             {
-                int mIndexTest;
+                int mNumberLength;
                 if (this.Terminals.Count > 0)
                 {
-                    mIndexTest = this.Terminals.Last().TerminalNr.Length - 5;
+                    mNumberLength = this.Terminals.Last().TerminalNr.Length - 5;
                 }
                 else
                 {
-                    mIndexTest = 0;
+                    mNumberLength = 0;
                 }
 
                 if (int.Parse(this.Structure.Split('/')[0]) + int.Parse(this.Structure.Split('/')[1]) > this.Terminals.Count)
                 {
-                    var Temp = int.Parse(this.Structure.Split('/')[0]) + int.Parse(this.Structure.Split('/')[1]);
-                    var Temp1 = Temp - this.Terminals.Count;
-                    if (Temp > this.Terminals.Count)
+                    var mTerminalCount = int.Parse(this.Structure.Split('/')[0]) + int.Parse(this.Structure.Split('/')[1]);
+                    var mAddCount = mTerminalCount - this.Terminals.Count;
+                    if (mTerminalCount > this.Terminals.Count)
                     {
-                        for (int mIndex = 0; mIndex < Temp1; mIndex++)
+                        for (int mIndex = 0; mIndex < mAddCount; mIndex++)
                         {
                             this.Terminals.Add(new EMacro_Terminal());
                         }
                     }
 
-                    for (int i = 0; i < Temp; i++)
+                    for (int i = 0; i < mTerminalCount; i++)
                     {
-                        if (this.Terminals[i].TerminalNr != null && this.Terminals[i].TerminalNr.Length == (5 + mIndexTest))
+                        if (this.Terminals[i].TerminalNr != null && this.Terminals[i].TerminalNr.Length == (5 + mNumberLength))
                         {
                             this.Terminals[i].UpdateTerminalRow((i + 1).ToString());
                         }
@@ -418,7 +418,7 @@ namespace Eplan.QuariLio.PelveDor
                 {
                     for (int mIndex = 0; mIndex < this.Terminals.Count; mIndex++)
                     {
-                        if (this.Terminals[mIndex].TerminalNr.Length > (mIndexTest + 5) || this.Terminals[mIndex].TerminalNr.Length == 5)
+                        if (this.Terminals[mIndex].TerminalNr.Length > (mNumberLength + 5) || this.Terminals[mIndex].TerminalNr.Length == 5)
                         {
                             this.Terminals[mIndex].UpdateTerminalRow((mIndex + 1).ToString());
                         }
@@ -426,8 +426,8 @@ namespace Eplan.QuariLio.PelveDor
 
                     if (int.Parse(this.Structure.Split('/')[0]) + int.Parse(this.Structure.Split('/')[1]) < this.Terminals.Count)
                     {
-                        var Temp = this.Terminals.Count - (int.Parse(this.Structure.Split('/')[0]) + int.Parse(this.Structure.Split('/')[1]));
-                        for (int mIndex = 0; mIndex < Temp; mIndex++)
+                        var mRemoveCount = this.Terminals.Count - (int.Parse(this.Structure.Split('/')[0]) + int.Parse(this.Structure.Split('/')[1]));
+                        for (int mIndex = 0; mIndex < mRemoveCount; mIndex++)
                         {
                             this.Terminals.RemoveAt(this.Terminals.Count - 1);
                         }
@@ -448,9 +448,9 @@ namespace Eplan.QuariLio.PelveDor
         #region SubClass 特殊產生端子API
 
         #region METHOD 需打包
-        public void AddTerminal(object[] mTemp)
+        public void AddTerminal(object[] mTerminalValues)
         {
-            string[] mValues = mTemp.Select(mValue => Convert.ToString(mValue)).ToArray();
+            string[] mValues = mTerminalValues.Select(mValue => Convert.ToString(mValue)).ToArray();
             this.Terminals.Add(new EMacro_Terminal(mValues[0], mValues[1], mValues[2], mValues[3], mValues[4], mValues[5], mValues.Length > 6 ? mValues[6] : ""));
         }
 
