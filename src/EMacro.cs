@@ -26,8 +26,6 @@ namespace Eplan.QuariLio.PelveDor
                 {
                     _EM_Variant = new object[4, 10];
 
-                    int i2 = 0;
-
                     for (int i = 0; i <= 3; i++)
                     {
                         for (int j = 0; j <= 9; j++)
@@ -39,9 +37,8 @@ namespace Eplan.QuariLio.PelveDor
                             // typeof(string).
                             _EM_Variant[i, j] = new object[10];
                             ((object[])_EM_Variant[i, j])[0] = j + (i * 10);
-                            i2 = i * 10;
-                            ((object[])_EM_Variant[i, j])[1] = j + i2;
-                            ((object[])_EM_Variant[i, j])[2] = "AA" + j + i2;
+                            ((object[])_EM_Variant[i, j])[1] = j + (i * 10);
+                            ((object[])_EM_Variant[i, j])[2] = "AA" + j + (i * 10);
                             ((object[])_EM_Variant[i, j])[3] = GetType(((object[])_EM_Variant[i, j])[2]);
                             ((object[])_EM_Variant[i, j])[4] = false;
                             ((object[])_EM_Variant[i, j])[5] = false;
