@@ -47,7 +47,7 @@ namespace Eplan.QuariLio.PelveDor
             TreeView.SelectedNode = TreeView.GetNodeAt(mea.X,mea.Y);
         }
 
-        private void DoSomething(object sender, EventArgs ea)
+        private void PutSelectedNodeIntoTextBox(object sender, EventArgs ea)
         {
             if (TreeView.SelectedNode != null)
             {
@@ -58,13 +58,13 @@ namespace Eplan.QuariLio.PelveDor
         private void OnTreeViewMouse(object sender, EventArgs ea)
         {
             TreeView.SelectedNode = TreeView.GetNodeAt(TreeView.PointToClient(Control.MousePosition));
-            DoSomething(0, EventArgs.Empty);            
+            PutSelectedNodeIntoTextBox(this, EventArgs.Empty);            
             
             ContextMenu contextMenu = new ContextMenu();
 
             MenuItem menuItem1 = new MenuItem();
             menuItem1.Text = "&Generate script";
-            menuItem1.Click += new EventHandler(DoSomething);
+            menuItem1.Click += new EventHandler(PutSelectedNodeIntoTextBox);
             menuItem1.Enabled = true;
             contextMenu.MenuItems.Add(menuItem1);
 

@@ -101,14 +101,14 @@ namespace Eplan.QuariLio.PelveDor
             return groupList;
         }
 
-        public IList<EFuncDefBase> GetFuncDef(String critieria1, String critieria2)
+        public IList<EFuncDefBase> GetFuncDef(String keyFunction, String description)
         {
             IList<EFuncDefBase> funcDefList = new List<EFuncDefBase>();
             string condition = " WHERE \"KeyFunction\" = @KeyFunction AND \"Description\" = @Description";
             object[] cmdParms = new object[]
             {
-                SQLiteHelper.CreateSqliteParameter("@KeyFunction", DbType.String, 0, critieria1),
-                SQLiteHelper.CreateSqliteParameter("@Description", DbType.String, 0, critieria2)
+                SQLiteHelper.CreateSqliteParameter("@KeyFunction", DbType.String, 0, keyFunction),
+                SQLiteHelper.CreateSqliteParameter("@Description", DbType.String, 0, description)
             };
             foreach (EFunctionDefine funcDef in ReadTable<EFunctionDefine>("EFunctionDefine", condition, cmdParms))
             {
