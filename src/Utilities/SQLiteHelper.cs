@@ -2,7 +2,6 @@ using System;
 using System.Data.SQLite;
 using System.Data;
 using System.Windows.Forms;
-using System.Management;
 
 namespace Eplan.QuariLio.PelveDor.Utilities
 {
